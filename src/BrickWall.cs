@@ -52,8 +52,8 @@ namespace Arkanoid
                         color = Color.red;
                         break;
                     case 1:
-                        // Lerp with t = 1 returns yellow exactly, so rows 1 and 2 share a colour.
-                        color = Color.Lerp(Color.red, Color.yellow, 1f);
+                        // Halfway between red and yellow: orange.
+                        color = Color.Lerp(Color.red, Color.yellow, 0.5f);
                         break;
                     case 2:
                         color = Color.yellow;

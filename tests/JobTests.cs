@@ -44,6 +44,7 @@ public class JobTests
         var rows = Program.All<Brick>().GroupBy(b => b.transform.position.y).ToList();
         Assert.Equal(new[] { 5f, 3.5f, 2f, 0.5f, -1f }, rows.Select(r => r.Key));
         Assert.All(rows, r => Assert.Equal(new[] { -5f, -2.5f, 0f, 2.5f, 5f }, r.Select(b => b.transform.position.x)));
+        Assert.Equal(new[] { Color.red, new(1, 0.5f, 0), Color.yellow, Color.blue, Color.magenta }, rows.Select(r => r.First().GetComponent<SpriteRenderer>().color).Distinct());
         Assert.Equal(25, GameManager.instance.nBrinck);
         Assert.StartsWith("time 60 lives 3 |", Status);
         Assert.Equal(CursorLockMode.Confined, Cursor.lockState);
