@@ -18,7 +18,7 @@ namespace Arkanoid
         /// </summary>
         private void PlaceBricks(int nRows = 5, int nCols = 5, float gap = 0.5f)
         {
-            GameManager.instance.nBrinck = nRows * nCols;
+            GameManager.instance.nBricks = nRows * nCols;
             int brickTypeId = 0;
             
             Vector3 brickSize = bricksPrefab.GetComponent<Renderer>().bounds.size;

@@ -22,7 +22,7 @@ namespace Arkanoid
         [SerializeField] private int lives = 3;
         [SerializeField] private float time = 60f;
 
-        public int nBrinck;
+        public int nBricks;
         private int _score;
 
         private void Awake()
@@ -42,7 +42,7 @@ namespace Arkanoid
         {
             // Checked every frame, so once the count reaches zero a new Finish coroutine starts
             // each frame until the scene reloads.
-            if(nBrinck == 0)
+            if(nBricks == 0)
             {
                 StartCoroutine(Finish(txtWin));
             }
@@ -59,7 +59,7 @@ namespace Arkanoid
             if(Random.Range(0, 5) == 1)
                 Instantiate(cardPrefab, brick.transform.position, Quaternion.identity);
             RemoveBrick(brick);
-            nBrinck -= 1;
+            nBricks -= 1;
             _score++;
             // 25 matches the default 5x5 wall; on reaching it the application quits after two
             // seconds.

@@ -45,7 +45,7 @@ public class JobTests
         Assert.Equal(new[] { 5f, 3.5f, 2f, 0.5f, -1f }, rows.Select(r => r.Key));
         Assert.All(rows, r => Assert.Equal(new[] { -5f, -2.5f, 0f, 2.5f, 5f }, r.Select(b => b.transform.position.x)));
         Assert.Equal(new[] { Color.red, new(1, 0.5f, 0), Color.yellow, Color.blue, Color.magenta }, rows.Select(r => r.First().GetComponent<SpriteRenderer>().color).Distinct());
-        Assert.Equal(25, GameManager.instance.nBrinck);
+        Assert.Equal(25, GameManager.instance.nBricks);
         Assert.StartsWith("time 60 lives 3 |", Status);
         Assert.Equal(CursorLockMode.Confined, Cursor.lockState);
         Assert.True(MenuPauseState.Eneable);
@@ -84,7 +84,7 @@ public class JobTests
         var colours = new[] { Color.blue, Color.red, Color.green, Color.yellow, Color.cyan, Color.magenta };
         var broken = Program.All<Brick>().Take(20).Select(b => b.transform.position).ToList();
         Do(Enumerable.Repeat("hit", 20).ToArray());
-        Assert.Equal(new[] { 5, 5 }, new[] { GameManager.instance.nBrinck, Program.All<Brick>().Count() });
+        Assert.Equal(new[] { 5, 5 }, new[] { GameManager.instance.nBricks, Program.All<Brick>().Count() });
         var cards = Program.All<Card>().ToList();
         Assert.InRange(cards.Count, 2, 8);
         Assert.All(cards, c => Assert.Contains(c.transform.position, broken));
