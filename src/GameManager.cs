@@ -33,7 +33,7 @@ namespace Arkanoid
                 instance = this;
             
             Cursor.lockState = CursorLockMode.Confined;
-            MenuPauseState.Eneable = true;
+            MenuPauseState.Enable = true;
             txtTime.text = time.ToString();
             txtLives.text = lives.ToString();
         }

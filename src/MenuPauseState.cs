@@ -5,6 +5,6 @@ namespace Arkanoid
     /// </summary>
     public static class MenuPauseState
     {
-        public static bool Eneable;
+        public static bool Enable;
     }
 }

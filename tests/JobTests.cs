@@ -39,7 +39,7 @@ public class JobTests
     public void SceneStartsWithTheWallTheHudTheCursorConfinedAndThePauseMenu()
     {
         Cursor.lockState = CursorLockMode.None;
-        MenuPauseState.Eneable = false;
+        MenuPauseState.Enable = false;
         Program.Start();
         var rows = Program.All<Brick>().GroupBy(b => b.transform.position.y).ToList();
         Assert.Equal(new[] { 5f, 3.5f, 2f, 0.5f, -1f }, rows.Select(r => r.Key));
@@ -48,7 +48,7 @@ public class JobTests
         Assert.Equal(25, GameManager.instance.nBricks);
         Assert.StartsWith("time 60 lives 3 |", Status);
         Assert.Equal(CursorLockMode.Confined, Cursor.lockState);
-        Assert.True(MenuPauseState.Eneable);
+        Assert.True(MenuPauseState.Enable);
     }
 
     [Fact]
