@@ -19,7 +19,6 @@ namespace Arkanoid
         private void PlaceBricks(int nRows = 5, int nCols = 5, float gap = 0.5f)
         {
             GameManager.instance.nBricks = nRows * nCols;
-            int brickTypeId = 0;
             
             Vector3 brickSize = bricksPrefab.GetComponent<Renderer>().bounds.size;
             
@@ -37,8 +36,6 @@ namespace Arkanoid
                     tempBrick.transform.SetParent(transform);
                     tempBrick.transform.position = new Vector3(colX, rowY, 0);
                 }
-
-                brickTypeId++;
             }
             
         }

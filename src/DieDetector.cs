@@ -9,10 +9,9 @@ namespace Arkanoid
             // Cards falling past the bottom are just removed; anything else entering counts as a
             // lost life.
             if (other.gameObject.CompareTag("Card"))
-                Destroy(other.gameObject.GetComponent<Card>().transform.gameObject);
+                Destroy(other.gameObject.GetComponent<Card>().gameObject);
             else
             {
-                Ball b = other.gameObject.GetComponent<Ball>();
                 GameManager.instance.OnDie();
             }
         }

@@ -50,7 +50,7 @@ namespace Arkanoid
 
         private void RemoveBrick(Brick brick)
         {
-            Destroy(brick.transform.gameObject);
+            Destroy(brick.gameObject);
         }
 
         public IEnumerator OnBrickCollided(Brick brick)
